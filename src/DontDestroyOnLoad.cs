@@ -1,0 +1,12 @@
+using UnityEngine;
+
+
+
+public class DontDestroyOnLoad : MonoBehaviour
+{
+	private void Awake ()
+	{
+		DontDestroyOnLoad (gameObject);
+	}
+
+}
