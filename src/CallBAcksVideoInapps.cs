@@ -188,4 +188,9 @@ public CallBAcksVideoInapps()
     {
         Debug.Log("Implement OnDownloadgame reward here..!");
     }
+
+    public void playerstats(int numberOfSessions)
+    {
+        Debug.Log("playerstats sessions=" + numberOfSessions);
+    }
 }

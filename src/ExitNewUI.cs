@@ -50,9 +50,11 @@ public class ExitNewUI : MonoBehaviour
     [SerializeField]
     Button mgCloseL;
     int counter=0;
+    public static ExitNewUI mee;
 
     void Awake()
     {
+        mee = this;
     }
 
     void Start()

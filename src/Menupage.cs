@@ -125,6 +125,7 @@ public class Menupage : MonoBehaviour
 
 	public void Moregamesopen()
 	{
+		if(ExitNewUI.mee) ExitNewUI.mee.ONorOff(true);
 	}
 
 	public void Settingsopen()
@@ -138,12 +139,12 @@ public class Menupage : MonoBehaviour
 	//    Other_Functions					******
 	    public void Showleaderboards()
 	    {
-			
+			Zenritro_GPGManager.showLeaderBoard();
 	    }
 
 	    public void Showachievements()
 	    {
-			
+			Zenritro_GPGManager.showAchievements();
 	    }
 
     /// <summary>
@@ -212,8 +213,8 @@ public class Menupage : MonoBehaviour
 
 		_Soundmanager.Fadeoutsound();
 
-		// Reads the key "rated", not the Israted key set above.
-		if(PlayerPrefs.GetString ("rated") == "true")
+		// Hidden once rated: GameConfigs2018.checkDynamicRating sets Israted to "true".
+		if(PlayerPrefs.GetString (Israted) == "true")
 		{
 			_Ratebtn.SetActive(false);
 		}

@@ -80,6 +80,7 @@ public class Settingspage : MonoBehaviour
 	public void Moregamesopen()
 	{
 		Debug.Log ("Moregames");
+		if(ExitNewUI.mee) ExitNewUI.mee.ONorOff(true);
 	}
 
 	public void Settingsclose()

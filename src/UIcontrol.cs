@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Advertisements;
 using System;
-using GameAnalyticsSDK;
 
 /// <summary>
 /// In-level HUD with countdown, targets, pause and store. Counts and saved positions are static and
@@ -265,6 +264,7 @@ public class UIcontrol : MonoBehaviour {
 	
 	public void Showmoregames()
 	{
+		if(ExitNewUI.mee) ExitNewUI.mee.ONorOff(true);
     }
 	
 	public void Changesoundtrack()

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using GameAnalyticsSDK;
 
 /// <summary>
 /// Suit selection page. _count is the previewed suit index, from 0 to Totalupgradeimgs.Length-1,
@@ -333,22 +332,30 @@ public class Upgradepage : MonoBehaviour {
 	public void watchvideonow()
 	{
 		Checkvideoreward = "Unlockreward";
-		// Only indices 2, 3 and 4 request a rewarded video. Any other index just refreshes the
-		// page.
+		// Only indices 2, 3 and 4 request a rewarded video; a watched one unlocks the previewed
+		// suit in Videorewarded. Any other index just refreshes the page.
 		switch(_count)
 		{
-			case 2: if(GoogleMobileAdsDemoScript.mee)
-					GoogleMobileAdsDemoScript.mee.ShowRewardBasedVideo();
+			case 2: if(GameConfigs2018.mee)
+					GameConfigs2018.mee.showURewardedVideoHere(Videorewarded);
 					break;
-			case 3: if(GoogleMobileAdsDemoScript.mee)
-				GoogleMobileAdsDemoScript.mee.ShowRewardBasedVideo();
+			case 3: if(GameConfigs2018.mee)
+				GameConfigs2018.mee.showURewardedVideoHere(Videorewarded);
 					break;
-			case 4: if (GoogleMobileAdsDemoScript.mee)
-					GoogleMobileAdsDemoScript.mee.ShowRewardBasedVideo();
+			case 4: if (GameConfigs2018.mee)
+					GameConfigs2018.mee.showURewardedVideoHere(Videorewarded);
 				break;
 		}
 		Checkcharnow();
 		_Soundmanager.Clicksound();
+	}
+	void Videorewarded(bool result)
+	{
+		if(result)
+		{
+			Unlockcharnow(_count);
+			Checkcharnow();
+		}
 	}
 	// enable suggested wing objs
 	void Disablewings(bool status)

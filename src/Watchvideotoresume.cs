@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using GameAnalyticsSDK;
 
 public class Watchvideotoresume : MonoBehaviour {
 		

@@ -212,8 +212,8 @@ public class Zenritro_AdmobManager : MonoBehaviour
 		if (GameConfigs2018.currentPageType != AdsPageType.ingame) {
 			if (needAutoInterstitial!=AdsPageType.none) {
 				Debug.Log ("Auto Interstital balutm..!");
-				needAutoInterstitial = AdsPageType.none;
 				GameConfigs2018.mee.showRotationAds (GameConfigs2018.currentLevel, needAutoInterstitial);
+				needAutoInterstitial = AdsPageType.none;
 			}
 		}
 	}

@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using UnityEngine.SocialPlatforms;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi;
-using GooglePlayGames.BasicApi.SavedGame;
 
 public class Zenritro_GPGManager : MonoBehaviour
 {

@@ -223,9 +223,9 @@ public class Zenritro_IABManager : MonoBehaviour
 	{
         if ( indexxZeroBased > -1 && indexxZeroBased < GameConfigs2018.mee.inappIds_All.Length){
 
-			Debug.Log("AlreadyBoughtFromGame=" + GameConfigs2018.mee.inappIds_Buy_OneTimeOnly[indexxZeroBased]);
+			Debug.Log("AlreadyBoughtFromGame=" + GameConfigs2018.mee.inappIds_All[indexxZeroBased]);
 
-			if (PlayerPrefs.HasKey(GameConfigs2018.mee.inappIds_Buy_OneTimeOnly[indexxZeroBased] + "onetime")) {// not consumbale
+			if (PlayerPrefs.HasKey(GameConfigs2018.mee.inappIds_All[indexxZeroBased] + "onetime")) {// not consumbale
 
 				Prime31.GooglePurchase a = new Prime31.GooglePurchase(new System.Collections.Generic.Dictionary<string, object>());
 

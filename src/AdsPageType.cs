@@ -1,0 +1,10 @@
+public enum AdsPageType
+{
+	none,
+	menu,
+	ingame,
+	prelf,
+	lf,
+	lc,
+	upgradeOrLevelSelection
+}

@@ -1,0 +1,8 @@
+public enum GTARewardType
+{
+	videoRewardCoins,
+	videoRewardCoinsDouble,
+	unlockWeapon,
+	unlockmissions,
+	fullhealthresume
+}
