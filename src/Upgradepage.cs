@@ -276,7 +276,7 @@ public class Upgradepage : MonoBehaviour {
     // go to level now  
     public void Gogolevelnow(bool tryFree = false)
 	{
-		if(Getindexvalue(_count) == 1) {
+		if(Getindexvalue(_count) == 1 || tryFree) {
             _Loadingset.SetActive(true);
 			Application.LoadLevel("Level"+Menupage.Levelselected+"_1");
             if (!tryFree)

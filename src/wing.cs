@@ -85,8 +85,10 @@ public class wing : MonoBehaviour
 		}
 		if(Isbooster && _UIcontrolobj)
 		{
-			_UIcontrolobj.Boosterfillimg.fillAmount = Mathf.Max(0f, _UIcontrolobj.Boosterfillimg.fillAmount - Time.deltaTime/Boosterseconds);
-			if(_UIcontrolobj.Boosterfillimg.fillAmount <= 0f)
+			// The fuel drains over Boosterseconds, then the boost ends.
+			float fuel = Mathf.Max(0f, _UIcontrolobj.Boosterfillimg.fillAmount - Time.deltaTime/Boosterseconds);
+			_UIcontrolobj.Boosterfillimg.fillAmount = fuel;
+			if(fuel <= 0f)
 				Stopbooster(true);
 		}
 		// The stunt offer runs out: the fill falls, then the set hides.
@@ -101,7 +103,12 @@ public class wing : MonoBehaviour
 			}
 		}
 		if(Isstuntnow)
-			_Stuntcampos = _pelvisobj.transform.position + transform.TransformDirection(Stuntcamoffset);
+			Setstuntcampos();
+	}
+
+	void Setstuntcampos ()
+	{
+		_Stuntcampos = _pelvisobj.transform.position + transform.TransformDirection(Stuntcamoffset);
 	}
 
 	void FixedUpdate ()
@@ -168,7 +175,7 @@ public class wing : MonoBehaviour
 		Yaw = transform.eulerAngles.y;
 	}
 
-	// Rampcheck makes the body kinematic right after this; the jump moves the transform.
+	// Rampcheck makes the body kinematic after this, so FixedUpdate moves the transform.
 	public void Jump (float Rampheight)
 	{
 		if(Isstop || Isjump)
@@ -211,7 +218,7 @@ public class wing : MonoBehaviour
 		Stunticontime = Stuntoffertime;
 		Stuntnumber = Stuntnumber % Stuntanimcount + 1;
 		_charanim.SetTrigger("Stunt" + Stuntnumber);
-		_Stuntcampos = _pelvisobj.transform.position + transform.TransformDirection(Stuntcamoffset);
+		Setstuntcampos();
 		if(_Ingamsoundmanger)
 		{
 			_Ingamsoundmanger.Playerstuntsound();

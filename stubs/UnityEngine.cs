@@ -660,6 +660,12 @@ namespace UnityEngine
 				for (int i = 0; i < c.Length; i++) c.SetValue(MapValue(c.GetValue(i), map), i);
 				return c;
 			}
+			if (v is IDictionary dictionary)
+			{
+				var c = (IDictionary)Activator.CreateInstance(v.GetType());
+				foreach (DictionaryEntry e in dictionary) c[e.Key] = e.Value;
+				return c;
+			}
 			if (v is IList list && v.GetType().IsGenericType)
 			{
 				var c = (IList)Activator.CreateInstance(v.GetType());
@@ -750,8 +756,8 @@ namespace UnityEngine
 		public bool emit = true;
 	}
 
-	// Physics: bodies move by their velocity and gravity in the fixed step; colliders are world-axis boxes
-	// and only triggers are reported (no collision response).
+	// Physics: bodies move by their velocity and gravity in the fixed step; colliders are world-axis boxes,
+	// triggers are reported, and a body's solid box only rests on solid boxes without a body.
 	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
 
 	public class Rigidbody : Component
@@ -809,6 +815,21 @@ namespace UnityEngine
 					r.transform.rotation = Quaternion.AngleAxis(r.angularVelocity.magnitude * dt * Mathf.Rad2Deg, r.angularVelocity) * r.transform.rotation;
 			}
 			var colliders = active.SelectMany(g => g.GetComponents<Collider>()).Where(c => c.enabled).ToList();
+			// A moving body's solid collider is pushed out of a solid collider that has no body, along the shallowest axis.
+			foreach (Collider a in colliders.Where(c => !c.isTrigger && c.attachedRigidbody != null && !c.attachedRigidbody.isKinematic))
+				foreach (Collider b in colliders.Where(c => !c.isTrigger && c.attachedRigidbody == null))
+				{
+					var (amin, amax) = a.Box();
+					var (bmin, bmax) = b.Box();
+					float[] push = { bmax.x - amin.x, bmin.x - amax.x, bmax.y - amin.y, bmin.y - amax.y, bmax.z - amin.z, bmin.z - amax.z };
+					if (push[0] <= 0 || push[1] >= 0 || push[2] <= 0 || push[3] >= 0 || push[4] <= 0 || push[5] >= 0) continue;
+					int axis = Enumerable.Range(0, 6).OrderBy(i => Math.Abs(push[i])).First();
+					Rigidbody r = a.attachedRigidbody;
+					Vector3 n = axis < 2 ? Vector3.right : axis < 4 ? Vector3.up : Vector3.forward;
+					r.transform.position += n * push[axis];
+					float into = Vector3.Dot(r.velocity, n);
+					if (into * push[axis] < 0) r.velocity -= n * into;
+				}
 			touching.RemoveWhere(p => !colliders.Contains(p.Item1) || !colliders.Contains(p.Item2));
 			for (int i = 0; i < colliders.Count; i++)
 				for (int j = i + 1; j < colliders.Count; j++)
