@@ -82,7 +82,7 @@ public class Levelcomplete : MonoBehaviour
 			PlayerPrefs.SetInt(Menupage.Totallevelsunlocked, PlayerPrefs.GetInt(Menupage.Totallevelsunlocked) + 1);
 		}
 		// Formats as mm:ss. For example, 75.4 gives "01:15".
-		_Assigntime.text = $"{Mathf.FloorToInt(UIcontrol._Finishedtime / 60f):00}:{Mathf.Abs(UIcontrol._Finishedtime % 60f):00}";
+		_Assigntime.text = $"{Mathf.FloorToInt(UIcontrol._Finishedtime / 60f):00}:{Mathf.FloorToInt(Mathf.Abs(UIcontrol._Finishedtime % 60f)):00}";
 		_Assingscore.text = string.Empty + UIcontrol._Scoretoassign;
 		for (int i = 0; i < _TotalStars.Length; i++)
 		{
@@ -114,7 +114,7 @@ public class Levelcomplete : MonoBehaviour
 
 	private void showPreLCScoreDouble()
 	{
-		timee.text = $"{Mathf.FloorToInt(UIcontrol._Finishedtime / 60f):00}:{Mathf.Abs(UIcontrol._Finishedtime % 60f):00}";
+		timee.text = $"{Mathf.FloorToInt(UIcontrol._Finishedtime / 60f):00}:{Mathf.FloorToInt(Mathf.Abs(UIcontrol._Finishedtime % 60f)):00}";
 		doubleCoinsTxt.text = " " + UIcontrol._Scoretoassign.ToString();
 		preLCScoreDoublePopup.SetActive(value: true);
 	}

@@ -25,6 +25,11 @@ public class Virtualjoystick : MonoBehaviour, IPointerDownHandler, IDragHandler,
 		if(offset.magnitude > 1f)
 			offset = offset.normalized;
 		Direction = offset;
+		// Level 1 tutorial: the first drag at help step 0 moves help to step 1 and unpauses.
+		if (Helpscript.obj && Helpscript.obj.Helpcount == 0 && Helpscript.obj.Levelnumber == 1) {
+			Helpscript.obj.Helpcount = 1;
+			Helpscript.obj.Showlevel1help(Helpscript.obj.Helpcount);
+		}
 	}
 
 	public void OnPointerUp(PointerEventData data)
