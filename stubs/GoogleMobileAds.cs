@@ -11,7 +11,7 @@ namespace GoogleMobileAds.Api
 		public class Builder { public AdRequest Build() { return new AdRequest(); } }
 	}
 
-	public class Reward : EventArgs { public string Type; public double Amount; }
+	public class Reward : EventArgs { }
 
 	public class AdFailedToLoadEventArgs : EventArgs { public string Message; }
 
@@ -84,7 +84,7 @@ namespace GoogleMobileAds.Api
 		public static RewardBasedVideoAd Instance { get { return instance ?? (instance = new RewardBasedVideoAd()); } }
 
 #pragma warning disable 67
-		public event EventHandler<EventArgs> OnAdStarted, OnAdLeavingApplication;
+		public event EventHandler<EventArgs> OnAdStarted;
 #pragma warning restore 67
 		public event EventHandler<Reward> OnAdRewarded;
 
@@ -93,7 +93,7 @@ namespace GoogleMobileAds.Api
 		protected override void Play()
 		{
 			OnAdStarted?.Invoke(this, EventArgs.Empty);
-			OnAdRewarded?.Invoke(this, new Reward { Type = "coins", Amount = 1 });
+			OnAdRewarded?.Invoke(this, new Reward());
 		}
 	}
 

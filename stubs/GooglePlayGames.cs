@@ -79,8 +79,6 @@ namespace GooglePlayGames
 		static int signIns;
 
 		public bool authenticated { get; internal set; }
-		public string userName { get { return authenticated ? "Player" : ""; } }
-		public string id { get { return authenticated ? "player-1" : ""; } }
 
 		public void Authenticate(Action<bool> callback)
 		{

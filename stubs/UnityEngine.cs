@@ -34,14 +34,11 @@ namespace UnityEngine
 		public override string ToString() => name;
 
 		public static void Destroy(Object o, float t = 0) { if (o != null) Host.destroyQueue.Add((o, Time.t + t)); }
-		public static void DestroyImmediate(Object o) => Host.DestroyNow(o);
 		public static void DontDestroyOnLoad(Object o)
 		{
 			Transform t = o is GameObject g ? g.transform : (o as Component)?.transform;
 			if (t != null) t.root.gameObject.keep = true;
 		}
-		public static T FindObjectOfType<T>() where T : Object =>
-			Host.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.comps).OfType<T>().FirstOrDefault(c => c != null);
 
 		public static T Instantiate<T>(T original) where T : Object => (T)Host.Clone(original, null, Quaternion.identity);
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Host.Clone(original, position, rotation);
@@ -79,8 +76,6 @@ namespace UnityEngine
 			else if (was && !activeInHierarchy) Host.Deactivate(this);
 		}
 
-		public static GameObject Find(string name) => Host.objects.FirstOrDefault(g => g.activeInHierarchy && g.name == name);
-		public bool CompareTag(string t) => tag == t;
 
 		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 		public Component AddComponent(Type type)
@@ -120,12 +115,9 @@ namespace UnityEngine
 		public Transform transform => go.transform;
 		public string tag { get => go.tag; set => go.tag = value; }
 		public override string name { get => go.name; set => go.name = value; }
-		public bool CompareTag(string t) => go.tag == t;
 		public T GetComponent<T>() => go.GetComponent<T>();
 		public Component GetComponent(Type t) => go.GetComponent(t);
-		public T[] GetComponents<T>() => go.GetComponents<T>();
 		public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
 		public void SendMessage(string methodName) => go.SendMessage(methodName);
 		public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
 	}
@@ -193,7 +185,6 @@ namespace UnityEngine
 		public void Invoke(string methodName, float time) => Host.invokes.Add(new Host.Pending { owner = this, method = methodName, due = Time.t + time, seq = Host.seq++ });
 		public void CancelInvoke() => Host.invokes.RemoveAll(i => i.owner == (object)this);
 		public void CancelInvoke(string methodName) => Host.invokes.RemoveAll(i => i.owner == (object)this && i.method == methodName);
-		public bool IsInvoking(string methodName) => Host.invokes.Any(i => i.owner == (object)this && i.method == methodName);
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
@@ -205,8 +196,6 @@ namespace UnityEngine
 		}
 		// As in Unity, a name stops only coroutines started by name, which the scripts never do.
 		public void StopCoroutine(string methodName) { }
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-		public void StopAllCoroutines() { foreach (var c in Host.routines.Where(c => c.owner == (object)this)) c.done = true; }
 		public static void print(object message) => Debug.Log(message);
 	}
 
@@ -246,15 +235,11 @@ namespace UnityEngine
 			Vector3 v = Quaternion.Inverse(rotation) * (p - position), s = lossyScale;
 			return new Vector3(s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z);
 		}
-		public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-		public void Translate(Vector3 v) => position += rotation * v;
 		public void Rotate(Vector3 euler) => localRot = localRot * Quaternion.Euler(euler);
-		public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
 		public void LookAt(Transform target) => LookAt(target.position);
 		public void LookAt(Vector3 point) { Vector3 d = point - position; if (d != Vector3.zero) rotation = Quaternion.LookRotation(d); }
 
 		public Transform parent { get => par; set => SetParent(value, true); }
-		public void SetParent(Transform p) => SetParent(p, true);
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			bool was = go.activeInHierarchy;
@@ -285,8 +270,6 @@ namespace UnityEngine
 	{
 		internal static double t, ut;
 		public static float time => (float)t;
-		public static float unscaledTime => (float)ut;
-		public static float realtimeSinceStartup => (float)ut;
 		public static float deltaTime { get; internal set; }
 		public static float unscaledDeltaTime { get; internal set; }
 		public static float fixedDeltaTime = 0.02f;
@@ -299,16 +282,11 @@ namespace UnityEngine
 		public static void Log(object message) => Host.Print(message?.ToString());
 		public static void LogWarning(object message) => Host.Print("Warning: " + message);
 		public static void LogError(object message) => Host.Print("Error: " + message);
-		public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
 	}
-
-	public enum RuntimePlatform { Android, IPhonePlayer, WindowsEditor }
 
 	public static class Application
 	{
 		public static string loadedLevelName = "";
-		public static bool isEditor => false;
-		public static RuntimePlatform platform => RuntimePlatform.Android;
 		public static string identifier = "com.example.flightgame";
 		public static void LoadLevel(string name) => Host.sceneToLoad = name;
 		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); Host.OpenedUrls.Add(url); }
@@ -320,25 +298,18 @@ namespace UnityEngine
 		static Dictionary<string, object> prefs = new Dictionary<string, object>();
 		public static int GetInt(string key, int defaultValue = 0) => prefs.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
 		public static void SetInt(string key, int value) => prefs[key] = value;
-		public static float GetFloat(string key, float defaultValue = 0) => prefs.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-		public static void SetFloat(string key, float value) => prefs[key] = value;
 		public static string GetString(string key, string defaultValue = "") => prefs.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
 		public static void SetString(string key, string value) => prefs[key] = value;
 		public static bool HasKey(string key) => prefs.ContainsKey(key);
 		public static void DeleteKey(string key) => prefs.Remove(key);
-		public static void DeleteAll() => prefs.Clear();
-		public static void Save() { }
 	}
 
 	public static class Screen
 	{
 		public static int sleepTimeout = -2;
-		public static int width = 1280, height = 720;
 	}
 
-	public static class SleepTimeout { public const int NeverSleep = -1, SystemSetting = -2; }
-
-	public enum KeyCode { None, Escape, Space, Return }
+	public enum KeyCode { None, Escape }
 
 	public static class Input
 	{
@@ -697,7 +668,6 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		public Texture mainTexture;
-		public Color color = Color.white;
 		Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
 		Dictionary<string, float> floats = new Dictionary<string, float>();
 		public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
@@ -717,10 +687,7 @@ namespace UnityEngine
 		public bool enabled = true;
 		public Material[] materials = { new Material() };
 		public Material material { get => materials[0]; set => materials[0] = value; }
-		public Material sharedMaterial { get => materials[0]; set => materials[0] = value; }
 	}
-
-	public class MeshRenderer : Renderer { }
 
 	public class AudioClip : Object
 	{
@@ -733,44 +700,29 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public bool loop, mute, isPlaying;
-		public float volume = 1, pitch = 1;
+		public float volume = 1;
 		public void Play() => isPlaying = clip != null;
-		public void Stop() => isPlaying = false;
 	}
 
 	public class Animator : Behaviour
 	{
 		Dictionary<string, object> parameters = new Dictionary<string, object>();
-		public float speed = 1;
 		public void SetTrigger(string name) => parameters[name] = true;
-		public void ResetTrigger(string name) => parameters[name] = false;
 		public void SetBool(string name, bool value) => parameters[name] = value;
 		public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && v is bool b && b;
-		public void SetFloat(string name, float value) => parameters[name] = value;
-		public float GetFloat(string name) => parameters.TryGetValue(name, out object v) && v is float f ? f : 0;
 	}
 
 	public class ParticleEmitter : Component
 	{
 		public Vector3 localVelocity;
-		public bool emit = true;
 	}
 
 	// Physics: bodies move by their velocity and gravity in the fixed step; colliders are world-axis boxes,
 	// triggers are reported, and a body's solid box only rests on solid boxes without a body.
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity, angularVelocity;
 		public bool isKinematic, useGravity = true;
-		public float mass = 1, drag;
-		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
-		{
-			float dt = mode == ForceMode.Force || mode == ForceMode.Acceleration ? Time.fixedDeltaTime : 1;
-			velocity += force * dt / (mode == ForceMode.Force || mode == ForceMode.Impulse ? mass : 1);
-		}
-		public void MovePosition(Vector3 p) => transform.position = p;
 	}
 
 	public class Collider : Component
@@ -801,7 +753,6 @@ namespace UnityEngine
 		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
 		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) => ignored[layer1, layer2] = ignored[layer2, layer1] = ignore;
-		public static bool GetIgnoreLayerCollision(int layer1, int layer2) => ignored[layer1, layer2];
 
 		internal static void Step(float dt)
 		{
@@ -809,7 +760,6 @@ namespace UnityEngine
 			foreach (Rigidbody r in active.SelectMany(g => g.GetComponents<Rigidbody>()).Where(r => !r.isKinematic))
 			{
 				if (r.useGravity) r.velocity += gravity * dt;
-				if (r.drag > 0) r.velocity *= Math.Max(0, 1 - r.drag * dt);
 				r.transform.position += r.velocity * dt;
 				if (r.angularVelocity != Vector3.zero)
 					r.transform.rotation = Quaternion.AngleAxis(r.angularVelocity.magnitude * dt * Mathf.Rad2Deg, r.angularVelocity) * r.transform.rotation;
@@ -859,13 +809,11 @@ namespace UnityEngine
 	}
 
 	/// <summary>Fetches a file:// URL or an http URL on this machine (loopback) when made.</summary>
-	public class WWW : IDisposable
+	public class WWW
 	{
 		public readonly string url;
 		public string error;
 		public byte[] bytes = new byte[0];
-		public bool isDone => true;
-		public string text => System.Text.Encoding.UTF8.GetString(bytes);
 
 		public WWW(string url)
 		{
@@ -892,8 +840,6 @@ namespace UnityEngine
 				return png ? new Texture2D(Read(16), Read(20)) : new Texture2D(8, 8);
 			}
 		}
-
-		public void Dispose() { }
 	}
 
 	public static class Social
@@ -912,8 +858,6 @@ namespace UnityEngine.SocialPlatforms
 	public interface ILocalUser
 	{
 		bool authenticated { get; }
-		string userName { get; }
-		string id { get; }
 		void Authenticate(Action<bool> callback);
 	}
 
@@ -929,12 +873,11 @@ namespace UnityEngine.SocialPlatforms
 
 namespace UnityEngine.SceneManagement
 {
-	public class AsyncOperation : YieldInstruction { public bool isDone => true; }
+	public class AsyncOperation : YieldInstruction { }
 
 	public static class SceneManager
 	{
 		public static AsyncOperation LoadSceneAsync(string sceneName) { Application.LoadLevel(sceneName); return new AsyncOperation(); }
-		public static void LoadScene(string sceneName) => Application.LoadLevel(sceneName);
 	}
 }
 
@@ -952,8 +895,7 @@ namespace UnityEngine.EventSystems
 {
 	public class PointerEventData
 	{
-		public Vector2 position, delta;
-		public PointerEventData(object eventSystem = null) { }
+		public Vector2 position;
 	}
 	public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
 	public interface IPointerUpHandler { void OnPointerUp(PointerEventData eventData); }

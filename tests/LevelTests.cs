@@ -554,7 +554,7 @@ public class LevelTests
 		Assert.All(marks, m => Assert.False(m.enabled));
 		Host.Run(1.48f);
 		Near(Vector3.forward * 6, path._obj.transform.position);
-		Near(new Vector3(10.5f, 0), mover.GetComponent<Renderer>().material.GetTextureOffset("_MainTex"));
+		Near(new Vector2(10.5f, 0), mover.GetComponent<Renderer>().material.GetTextureOffset("_MainTex"));
 		Assert.Equal(-3, arrow.GetComponent<Renderer>().material.mainTextureOffset.y, 1);
 		Near(Vector3.up * 2, rope.Ropeobj.transform.position);
 		Host.Run(0.5f);
