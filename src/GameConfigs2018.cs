@@ -96,12 +96,12 @@ public class GameConfigs2018 : MonoBehaviour
 			Zenritro_FbManager.LogLFEvent (level, 1);
 		} else if (pageType == AdsPageType.lc) {
 			Zenritro_FbManager.LogLCEvent (level, 1);
-			Zenritro_GPGManager.checkAchievementUnlock (level);
 		}
 
 		if (PlayerPrefs.GetString (NoAdsDone) != "true" && pageType != AdsPageType.ingame && pageType != AdsPageType.none) {
 			if (Zenritro_AdmobManager.ShowAdmobIfYouCan () || (showUnityVideo && Zenritro_UnityAdsManager.ShowUnityRewardedAd ("video"))) {
 				adshowenAt = Time.time;
+				Zenritro_AdmobManager.needAutoInterstitial = AdsPageType.none;
 			}
 		}
 		Zenritro_AdmobManager.LoadFullScreenAd ();

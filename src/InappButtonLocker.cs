@@ -21,6 +21,13 @@ public class InappButtonLocker : MonoBehaviour
 		allLockers.Add (this);
 	}
 
+	void OnEnable ()
+	{
+		if (PlayerPrefs.HasKey (productId + "given")) {
+			GetComponent<Button> ().interactable = false;
+		}
+	}
+
 	void OnDestroy ()
 	{
 		allLockers.Remove (this);

@@ -100,6 +100,7 @@ public class Levelcomplete : MonoBehaviour
 		if ((bool)GameConfigs2018.mee)
 		{
 			Zenritro_GPGManager.submitScoreToLeaderBoard(PlayerPrefs.GetInt(Menupage.Totalcashavailable));
+			Zenritro_GPGManager.checkAchievementUnlock(Menupage.Levelselected);
 		}
 	}
 
@@ -182,15 +183,15 @@ public class Levelcomplete : MonoBehaviour
 	}
 
 	/// <summary>
-	/// After a skip, tries the Unity rewarded ad and falls back to rotation ads if it fails to
-	/// show. Without a skip, only rotation ads run.
+	/// After a skip, tries the Unity rewarded ad unless no-ads is owned, and falls back to rotation
+	/// ads if it isn't shown. Without a skip, only rotation ads run.
 	/// </summary>
 	private void ShowUR_Admob()
 	{
 		if (isSkippedDouble)
 		{
 			Debug.Log("zenritro ads Video skipped..!");
-			if (!Zenritro_UnityAdsManager.ShowUnityRewardedAd("video"))
+			if (PlayerPrefs.GetString(GameConfigs2018.NoAdsDone) == "true" || !Zenritro_UnityAdsManager.ShowUnityRewardedAd("video"))
 			{
 				if ((bool)GameConfigs2018.mee)
 				{

@@ -387,9 +387,7 @@ public class UIcontrol : MonoBehaviour {
 			    if(Suitcount >= 10) {
 				    _unlockallsuitsbtn.SetActive(false);
 			    }
-			    // The all-levels button hides only when at least 15 levels are unlocked and all
-			    // ten suits are owned.
-			    if(PlayerPrefs.GetInt(Menupage.Totallevelsunlocked) >= 15 && Suitcount >= 10) {
+			    if(PlayerPrefs.GetInt(Menupage.Totallevelsunlocked) >= 15) {
 					_Unlockalllevlesbtn.SetActive(false);
 			    }
 	}

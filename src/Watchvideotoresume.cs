@@ -39,6 +39,12 @@ public class Watchvideotoresume : MonoBehaviour {
 		Levelfailset.SetActive(true);
 	}
 	
+	public void Watchvideonow()
+	{
+		if(GameConfigs2018.mee)
+			GameConfigs2018.mee.showVideoForReward((int)GTARewardType.fullhealthresume);
+	}
+	
 	public void PurchaseUnlimitedlives()
 	{
 		Zenritro_IABManager.mee.BUY(8);

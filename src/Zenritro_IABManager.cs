@@ -175,6 +175,7 @@ public class Zenritro_IABManager : MonoBehaviour
 			Zenritro_Utils2018.jarToast ("Only One Time Buy", true);
 			PlayerPrefs.SetInt (purchase.productId + "given", 1);
 			SendMessage ("InappSuccessCallBacks", purchase);
+			InappButtonLocker.lockMyButton (purchase.productId);
 		} else {
 			temppurchaseToconsume = purchase;
 			GoogleIAB.consumeProduct (purchase.productId);

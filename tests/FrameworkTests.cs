@@ -113,7 +113,7 @@ public class FrameworkTests
 		Assert.True(Social.localUser.authenticated);
 		Assert.Contains("playerstats sessions=1", Host.Logs);
 		m.GetComponent<Zenritro_GPGManager>().unlockAchievementsInThisLevel[2] = 5;
-		Config.showRotationAds(5, AdsPageType.lc);
+		Zenritro_GPGManager.checkAchievementUnlock(5);
 		Zenritro_GPGManager.submitScoreToLeaderBoard(700);
 		Zenritro_GPGManager.showLeaderBoard();
 		Assert.Equal(new[] { "YOUR_ACHIEVEMENT_ID_3" }, PlayGamesPlatform.Achievements.Keys);
@@ -185,7 +185,7 @@ public class FrameworkTests
 	}
 
 	[Fact]
-	public void AutoInterstitial_ShownForLevelSelectionOnceItLoads()
+	public void AutoInterstitial_ShownForLevelSelectionOnceItLoads_NotAgainAfterALoadedOneShows()
 	{
 		Boot();
 		AdNetwork.NextLoadError = "No fill";
@@ -199,6 +199,11 @@ public class FrameworkTests
 		Assert.Contains(shown, Answers.Events);
 		Assert.Equal(AdsPageType.none, Zenritro_AdmobManager.needAutoInterstitial);
 		Assert.Empty(Advertisement.Shown);
+		Host.Step();
+		Zenritro_AdmobManager.needAutoInterstitial = AdsPageType.upgradeOrLevelSelection;
+		Config.showRotationAds(2, AdsPageType.upgradeOrLevelSelection, false);
+		Frames(2);
+		Assert.Equal(2, Answers.Events.Count(e => e == shown));
 	}
 
 	[Fact]
@@ -271,15 +276,16 @@ public class FrameworkTests
 	}
 
 	[Fact]
-	public void Inventory_CachesPrices_RestoresOneTimeOnce_DeliversLeftoverConsumable_LocksOwnedButton()
+	public void Inventory_CachesPrices_RestoresOneTimeOnce_DeliversLeftoverConsumable_LocksOwnedAndBoughtButtons()
 	{
 		GoogleIAB.SetPrice("coins_1000", "$0.99", "USD", 990000);
 		GoogleIAB.Own("all_levels");
 		GoogleIAB.Own("coins_5000");
 		Button Locker(string id)
 		{
-			var b = new GameObject(id).AddComponent<Button>();
+			var b = Scene.Root(id).AddComponent<Button>();
 			b.gameObject.AddComponent<InappButtonLocker>().productId = id;
+			b.gameObject.SetActive(true);
 			return b;
 		}
 		Button owned = Locker("all_levels"), other = Locker("no_ads");
@@ -292,6 +298,9 @@ public class FrameworkTests
 		Assert.False(GoogleIAB.IsOwned("coins_5000"));
 		Assert.False(owned.interactable);
 		Assert.True(other.interactable);
+		Assert.False(Locker("all_levels").interactable);
+		Buy(7);
+		Assert.False(other.interactable);
 		PlayerPrefs.SetInt(Menupage.Totallevelsunlocked, 2);
 		Zenritro_IABManager.mee.queryInventory();
 		Frames(2);

@@ -112,7 +112,7 @@ public class LevelTests
 		Host.Step();
 	}
 
-	void Video() => GameConfigs2018.mee.showVideoForReward((int)GTARewardType.fullhealthresume);
+	void Video() => wv.Watchvideonow();
 
 	float Speed => w.thisobj.velocity.magnitude;
 	AudioClip Playing(int source) => snd._thissource[source].clip;
@@ -633,7 +633,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Unlock_OnlyWhenHighestLevelPlayed_OnceAfterDoubling_SkippedVideoAddsPlainCoins()
+	public void Unlock_OnlyWhenHighestLevelPlayed_OnceAfterDoubling_SkipAddsPlainCoinsAndAchievement_NoAdOnceNoAdsOwned()
 	{
 		PlayerPrefs.SetInt(Menupage.Totallevelsunlocked, 3);
 		Build();
@@ -645,6 +645,7 @@ public class LevelTests
 		Assert.Equal(600, Cash);
 		lc.gameObject.SetActive(false);
 		Menupage.Levelselected = 2;
+		Zenritro_GPGManager.mee.unlockAchievementsInThisLevel[1] = 2;
 		lc.gameObject.SetActive(true);
 		Advertisement.NextResult = ShowResult.Skipped;
 		lc.doubleMyScoreWithVideo();
@@ -652,6 +653,12 @@ public class LevelTests
 		Assert.Equal(4, Levels);
 		Assert.Equal(1200, Cash);
 		Assert.Equal(3, lc._TotalStars.Count(s => s.activeSelf));
+		Assert.Equal(new[] { "YOUR_ACHIEVEMENT_ID_2" }, PlayGamesPlatform.Achievements.Keys);
+		Assert.Equal("video", Advertisement.Shown.Last());
+		PlayerPrefs.SetString(GameConfigs2018.NoAdsDone, "true");
+		lc.doubleMyScore_Skip();
+		Host.Run(1);
+		Assert.Single(Advertisement.Shown, "video");
 	}
 
 	[Fact]
@@ -740,19 +747,18 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void StoreButtons_SuitsHiddenAtTen_LevelsOnlyWithFifteenLevelsAndTenSuits()
+	public void StoreButtons_SuitsHiddenAtTen_LevelsHiddenAtFifteen()
 	{
-		PlayerPrefs.SetInt(Menupage.Totallevelsunlocked, 15);
+		PlayerPrefs.SetInt(Menupage.Totallevelsunlocked, 14);
 		PlayerPrefs.SetString(Menupage.Totalupgradeunlocked, "1111111110");
 		Build();
 		Assert.True(ui._unlockallsuitsbtn.activeSelf && ui._Unlockalllevlesbtn.activeSelf);
-		PlayerPrefs.SetString(Menupage.Totalupgradeunlocked, "1111111111");
-		PlayerPrefs.SetInt(Menupage.Totallevelsunlocked, 14);
-		ui.CheckallStorebuttons();
-		Assert.False(ui._unlockallsuitsbtn.activeSelf);
-		Assert.True(ui._Unlockalllevlesbtn.activeSelf);
 		PlayerPrefs.SetInt(Menupage.Totallevelsunlocked, 15);
 		ui.CheckallStorebuttons();
+		Assert.True(ui._unlockallsuitsbtn.activeSelf);
 		Assert.False(ui._Unlockalllevlesbtn.activeSelf);
+		PlayerPrefs.SetString(Menupage.Totalupgradeunlocked, "1111111111");
+		ui.CheckallStorebuttons();
+		Assert.False(ui._unlockallsuitsbtn.activeSelf);
 	}
 }
