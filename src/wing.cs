@@ -28,7 +28,8 @@ public class wing : MonoBehaviour
 	public bool Isground, Isstop, Iscrashed, Isstuntnow, Isbooster;
 	// 1 flying, 0 parachute open.
 	public int Flycount = 1;
-	public float Assignspeed = 3000f, Boostervalue = 1f;
+	// The live speed: a dive takes it toward Divespeed, otherwise it eases back to where it started.
+	public float Assignspeed = 3000f, Boostervalue = 1f, Divespeed = 6000f;
 	public float Turnspeed = 60f, Glidepitch = 15f, Pitchrange = 30f, Bankangle = 30f, Groundslow = 2f;
 	public float Jumpfactor = 2f, Jumpseconds = 1f;
 	public float Boosterseconds = 10f, Stuntoffertime = 5f, Stuntseconds = 2f;
@@ -39,7 +40,7 @@ public class wing : MonoBehaviour
 	public Vector3 _Stuntcampos;
 
 	bool Isstarted, Isjump;
-	float Yaw, Pitch, Roll, Jumpclock, Jumpheight, Jumpdistance;
+	float Yaw, Pitch, Roll, Jumpclock, Jumpheight, Jumpdistance, Startspeed;
 	int Stuntnumber;
 	Vector3 Jumpstart, Jumpdir, Spawnrot;
 	Vector3[] Ragdollpos;
@@ -69,6 +70,7 @@ public class wing : MonoBehaviour
 			_wingobjs[i].SetActive(i==suit || i==suit+1);
 		if(_Parachuteobj) _Parachuteobj.SetActive(false);
 		Spawnrot = transform.eulerAngles;
+		Startspeed = Assignspeed;
 		Stunticontime = Stuntoffertime;
 		thisobj.isKinematic = true;
 	}
@@ -153,6 +155,7 @@ public class wing : MonoBehaviour
 		}
 		// Pushing up dives (nose down), pulling down climbs.
 		_camdownvalue = dir.y > 0.5f ? 2.5f : 1.5f;
+		Assignspeed = Mathf.Lerp(Assignspeed, dir.y > 0.5f ? Divespeed : Startspeed, dt);
 		Pitch = Mathf.Lerp(Pitch, Glidepitch + dir.y*Pitchrange, 2f*dt);
 		Roll = Mathf.Lerp(Roll, -dir.x*Bankangle, 3f*dt);
 		transform.rotation = Quaternion.Euler(Pitch, Yaw, Roll);

@@ -150,6 +150,12 @@ public class LevelTests
 		Assert.False(cam.Isintro);
 		Host.Run(1.5f);
 		Assert.True(Vector3.Distance(cam.transform.position, w._camobj.transform.position) < 5);
+		ui._virtualjoystickobj.OnPointerDown(new PointerEventData { position = new Vector2(0, 100) });
+		Host.Run(2);
+		Assert.True(w.Assignspeed > 5000 && cam.Playercamobj.transform.localPosition.z > 0.5f);
+		ui._virtualjoystickobj.OnPointerUp(null);
+		Host.Run(4);
+		Assert.True(w.Assignspeed < 3100);
 		ui.Changecamview();
 		Host.Step();
 		Assert.Equal(2, cam.Camviewvalue);
