@@ -49,7 +49,7 @@ public class Checkcrash : MonoBehaviour
 			{
 				_wingref._Ingamsoundmanger.Stopbgsound();
 				_wingref._Ingamsoundmanger.Stopplayersound();
-				_wingref._Ingamsoundmanger.Completesound();
+				_wingref._Ingamsoundmanger.Failsound();
 				Invoke("Showlevelfail", 2f);
 			}
 		}

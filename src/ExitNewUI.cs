@@ -63,6 +63,7 @@ public class ExitNewUI : MonoBehaviour
         if (GameConfigs2018.isLandScapeGame==false)
         {
             portrateImg.gameObject.SetActive(false);
+            landscape.gameObject.SetActive(false);
             Destroy(landscape);
             currentImg1 = img1;
             currentImg2 = img2;
@@ -72,6 +73,7 @@ public class ExitNewUI : MonoBehaviour
         else
         {
             landscape.gameObject.SetActive(false);
+            portrateImg.gameObject.SetActive(false);
             Destroy(portrateImg);
             currentImg1 = img3;
             currentImg2 = img4;
@@ -239,6 +241,7 @@ public class ExitNewUI : MonoBehaviour
             Debug.Log("Not Loaded.." + imgg + " reson=" + ww.error);
 
         }
+        ww.Dispose();
 
     }
     #endregion

@@ -148,7 +148,7 @@ public class Ingamesoundmanger : MonoBehaviour
 	{
 		if ((bool)_thissource[7])
 		{
-			_thissource[7].clip = _clips[11];
+			_thissource[7].clip = _clips[12];
 			_thissource[7].loop = false;
 			_thissource[7].Play();
 		}

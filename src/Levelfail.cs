@@ -19,7 +19,7 @@ public class Levelfail : MonoBehaviour
 			{
 				wing.obj._Ingamsoundmanger.Stopbgsound();
 				wing.obj._Ingamsoundmanger.Stopplayersound();
-				wing.obj._Ingamsoundmanger.Completesound();
+				wing.obj._Ingamsoundmanger.Failsound();
 				if ((bool)UIcontrol.obj)
 				{
 					UIcontrol.obj.Stoptimer = true;

@@ -24,6 +24,6 @@ public class Parachutemove : MonoBehaviour
 			}
 		}
 		base.transform.position = Path[0];
-		iTween.MoveTo(base.gameObject, iTween.Hash("path", Path, "time", Speed, "eastype", "Linear", "Looptype", iTween.LoopType.pingPong, "islocal", false));
+		iTween.MoveTo(base.gameObject, iTween.Hash("path", Path, "time", Speed, "easetype", "Linear", "Looptype", iTween.LoopType.pingPong, "islocal", false));
 	}
 }

@@ -82,7 +82,7 @@ public class Soundmanager : MonoBehaviour
 			}
 			else
 			{
-				_thissource[i].mute = !Mutenow;
+				_thissource[i].mute = Mutenow;
 			}
 		}
 	}

@@ -108,14 +108,16 @@ public class Upgradepage : MonoBehaviour {
 	public void Fbshare()
 	{
 		// Repeated taps restart the 3 s delay instead of queuing several unlocks.
+		Sharecharnumber = _count;
 		CancelInvoke("Unlockcharacterforshare");
 		Invoke("Unlockcharacterforshare",3);
 	}
+	int Sharecharnumber;
 	void Unlockcharacterforshare()
 	{
-		// Unlocks whichever suit is previewed when the delay ends, not the one shown when share
-		// was tapped.
-		Unlockcharnow(_count);
+		// Unlocks the suit that was shown when share was last tapped, even if another is
+		// previewed when the delay ends.
+		Unlockcharnow(Sharecharnumber);
 		Checkcharnow();
 	}
 	public void Checkcharnow()
@@ -332,7 +334,7 @@ public class Upgradepage : MonoBehaviour {
 	public void watchvideonow()
 	{
 		Checkvideoreward = "Unlockreward";
-		// Only indices 2, 3 and 4 request a rewarded video; a watched one unlocks the previewed
+		// Indices 2, 3, 4 and 6 to 9 request a rewarded video; a watched one unlocks the previewed
 		// suit in Videorewarded. Any other index just refreshes the page.
 		switch(_count)
 		{
@@ -342,7 +344,7 @@ public class Upgradepage : MonoBehaviour {
 			case 3: if(GameConfigs2018.mee)
 				GameConfigs2018.mee.showURewardedVideoHere(Videorewarded);
 					break;
-			case 4: if (GameConfigs2018.mee)
+			case 4: case 6: case 7: case 8: case 9: if (GameConfigs2018.mee)
 					GameConfigs2018.mee.showURewardedVideoHere(Videorewarded);
 				break;
 		}

@@ -195,6 +195,8 @@ public class Zenritro_AdmobManager : MonoBehaviour
 		 
 		 if ( mee.interstitial == null || ( mee.interstitial != null && !mee.interstitial.IsLoaded ()))
 		{
+			if (mee.interstitial != null)
+				mee.interstitial.Destroy ();
 			mee.interstitial = new InterstitialAd (adMobID);
 			mee.interstitial.LoadAd (new AdRequest.Builder ().Build ());
 			mee.interstitial.OnAdOpening += HandleOnAdOpened;

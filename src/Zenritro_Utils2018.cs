@@ -29,6 +29,7 @@ public class Zenritro_Utils2018 : MonoBehaviour
 	{
 		AndroidJavaClass jc = new AndroidJavaClass("com.example.passmsg.MainActivity");
         jc.CallStatic(method, msgg);
+        jc.Dispose();
 		Debug.Log("JarClass Method=" + method + " LogMsg=" + msgg);
 	}
     public static bool isGameInstalled(string gamePackageID)

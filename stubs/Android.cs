@@ -39,12 +39,15 @@ namespace UnityEngine
 		internal static T As<T>(object result) { return result is T t ? t : default(T); }
 	}
 
-	public class AndroidJavaObject
+	public class AndroidJavaObject : IDisposable
 	{
 		protected readonly string className;
 		readonly object[] ctorArgs;
 
 		public AndroidJavaObject(string className, params object[] args) { this.className = className; ctorArgs = args; }
+
+		/// <summary>The device holds no reference for the stand-in, so there is nothing to release.</summary>
+		public void Dispose() { }
 
 		public T Call<T>(string method, params object[] args)
 		{

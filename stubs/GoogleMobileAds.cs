@@ -51,6 +51,7 @@ namespace GoogleMobileAds.Api
 	public abstract class AdBase
 	{
 		bool loaded;
+		protected bool destroyed;
 		public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdClosed;
 		public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
 
@@ -58,6 +59,7 @@ namespace GoogleMobileAds.Api
 		{
 			AdNetwork.Load(error =>
 			{
+				if (destroyed) return;
 				loaded = error == null;
 				if (loaded) OnAdLoaded?.Invoke(this, EventArgs.Empty);
 				else OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = error });
@@ -102,5 +104,8 @@ namespace GoogleMobileAds.Api
 		public InterstitialAd(string adUnitId) { }
 
 		public void LoadAd(AdRequest request) { Load(); }
+
+		/// <summary>Releases the ad: a load still under way is never answered.</summary>
+		public void Destroy() { destroyed = true; }
 	}
 }

@@ -809,11 +809,13 @@ namespace UnityEngine
 	}
 
 	/// <summary>Fetches a file:// URL or an http URL on this machine (loopback) when made.</summary>
-	public class WWW
+	public class WWW : IDisposable
 	{
 		public readonly string url;
 		public string error;
 		public byte[] bytes = new byte[0];
+
+		public void Dispose() { bytes = new byte[0]; }
 
 		public WWW(string url)
 		{

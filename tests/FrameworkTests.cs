@@ -154,6 +154,7 @@ public class FrameworkTests
 	public void Job34_BackKeyOpensQuitDialogWithConfigImages_ImageOpensLink_YesQuits()
 	{
 		ExitNewUI exit = BootExit("a," + Png(3, 2) + ",http://a.test;b," + Png(5, 4) + ",http://b.test");
+		Assert.False(Part(exit, "portrateImg").activeSelf);
 		Host.PressKey(KeyCode.Escape);
 		Host.Step();
 		Assert.True(exit.landscape.gameObject.activeSelf);

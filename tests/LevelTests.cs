@@ -331,7 +331,7 @@ public class LevelTests
 		Host.Run(0.2f);
 		Assert.True(wv.gameObject.activeSelf && !ui.Levelfailset.activeSelf);
 		Assert.Equal("WATCH VIDEO TO RESUME \nWITH FULL HEALTH", wv._Popuptext.text);
-		Assert.Same(snd._clips[11], Playing(7));
+		Assert.Same(snd._clips[12], Playing(7));
 		Near(w._pelvisobj.transform.position + new Vector3(0, 5, 5), cam.transform.position, 0.5f);
 		Assert.Empty(Host.Exceptions);
 	}
@@ -440,7 +440,7 @@ public class LevelTests
 		string time = ui._Timertext.text;
 		Host.Run(1.1f);
 		Assert.Equal(time, ui._Timertext.text);
-		Assert.Same(snd._clips[11], Playing(6));
+		Assert.Same(snd._clips[12], Playing(7));
 		Assert.Contains("LevelEnd level=lv1 score=1 success=False", Fabric.Answers.Answers.Events);
 		Assert.Empty(Host.Exceptions);
 	}

@@ -368,7 +368,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Share_UnlocksThePreviewedSuitThreeSecondsAfterTheLastTap()
+	public void Share_UnlocksTheSharedSuitThreeSecondsAfterTheLastTap_NotTheOneShownThen()
 	{
 		Build();
 		OpenSuits(1);
@@ -378,8 +378,10 @@ public class MenuTests
 		suits.Fbshare();
 		Host.Run(2f);
 		Assert.Equal('0', Flags[1]);
+		suits.Nextclick();
 		Host.Run(1.1f);
-		Assert.Equal('1', Flags[1]);
+		Assert.Equal("1100000000", Flags);
+		suits.Prevclick();
 		Assert.False(suits._FBbtn.activeSelf);
 	}
 
@@ -396,6 +398,9 @@ public class MenuTests
 		Assert.Equal('1', Flags[2]);
 		Assert.False(suits._Watchvideobtn.activeSelf);
 		Assert.True(suits.Playbtn.activeSelf);
+		OpenSuits(4);
+		suits.watchvideonow();
+		Assert.Equal('1', Flags[6]);
 	}
 
 	[Fact]
