@@ -17,7 +17,7 @@ public class Checkcrash : MonoBehaviour
 		// Objects on layer 8 pass through each other but still collide with layer 9.
 		Physics.IgnoreLayerCollision(8, 8, true);
 		Physics.IgnoreLayerCollision(8, 9, false);
-		if ((bool)UIcontrol.obj)
+		if (UIcontrol.obj)
 		{
 			_UIcontrolref = UIcontrol.obj;
 		}
@@ -79,7 +79,7 @@ public class Checkcrash : MonoBehaviour
 			_wingref._UIcontrolobj.Stuntfillset.gameObject.SetActive(true);
 			_wingref.Stunticontime = 0f;
 			_wingref._UIcontrolobj.Stuntfillimg.fillAmount = 1f;
-			if ((bool)Helpscript.obj && Helpscript.obj.Helpcount == 0 && Helpscript.obj.Levelnumber == 2)
+			if (Helpscript.obj && Helpscript.obj.Helpcount == 0 && Helpscript.obj.Levelnumber == 2)
 			{
 				Helpscript.obj.Helpcount = 1;
 				Helpscript.obj.Showlevel2help(Helpscript.obj.Helpcount);
@@ -88,7 +88,7 @@ public class Checkcrash : MonoBehaviour
 		else
 		{
 			// Any other tag is a crash. Velocities are zeroed before Crashnow runs.
-			if ((bool)_wingref.thisobj)
+			if (_wingref.thisobj)
 			{
 				_wingref.thisobj.velocity = Vector3.zero;
 				_wingref.thisobj.angularVelocity = Vector3.zero;

@@ -25,7 +25,7 @@ public class Createmeshpath : MonoBehaviour
 		pos = new Vector3[parentobj.transform.childCount];
 		foreach (Transform item in parentobj.transform)
 		{
-			if ((bool)item.GetComponent<Renderer>())
+			if (item.GetComponent<Renderer>())
 			{
 				item.GetComponent<Renderer>().enabled = false;
 			}

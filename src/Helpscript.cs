@@ -55,7 +55,7 @@ public class Helpscript : MonoBehaviour
 
 	private void Enablejoystick()
 	{
-		if ((bool)_Virtualjoystickimg.GetComponent<Virtualjoystick>())
+		if (_Virtualjoystickimg.GetComponent<Virtualjoystick>())
 		{
 			_Virtualjoystickimg.GetComponent<Virtualjoystick>().enabled = true;
 		}
@@ -92,7 +92,7 @@ public class Helpscript : MonoBehaviour
 	{
 		if (count == 0)
 		{
-			if ((bool)_Virtualjoystickimg.GetComponent<Virtualjoystick>())
+			if (_Virtualjoystickimg.GetComponent<Virtualjoystick>())
 			{
 				_Virtualjoystickimg.GetComponent<Virtualjoystick>().enabled = false;
 			}

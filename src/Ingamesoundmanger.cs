@@ -50,7 +50,7 @@ public class Ingamesoundmanger : MonoBehaviour
 
 	private void Helicoptersound()
 	{
-		if ((bool)_thissource[0])
+		if (_thissource[0])
 		{
 			_thissource[0].clip = _clips[0];
 			_thissource[0].loop = true;
@@ -60,7 +60,7 @@ public class Ingamesoundmanger : MonoBehaviour
 
 	private void Playambiencesound()
 	{
-		if ((bool)_thissource[1])
+		if (_thissource[1])
 		{
 			_thissource[1].clip = _clips[1];
 			_thissource[1].loop = true;
@@ -80,7 +80,7 @@ public class Ingamesoundmanger : MonoBehaviour
 		{
 			_Trackclipnumber = 0;
 		}
-		if ((bool)_thissource[2])
+		if (_thissource[2])
 		{
 			_thissource[2].clip = _clips[_Trackclipnumber + 2];
 			_thissource[2].loop = true;
@@ -94,7 +94,7 @@ public class Ingamesoundmanger : MonoBehaviour
 
 	public void Checkpointsound()
 	{
-		if ((bool)_thissource[3])
+		if (_thissource[3])
 		{
 			_thissource[3].clip = _clips[9];
 			_thissource[3].loop = false;
@@ -104,7 +104,7 @@ public class Ingamesoundmanger : MonoBehaviour
 
 	public void Stuntsound()
 	{
-		if ((bool)_thissource[4])
+		if (_thissource[4])
 		{
 			_thissource[4].clip = _clips[10];
 			_thissource[4].loop = false;
@@ -118,7 +118,7 @@ public class Ingamesoundmanger : MonoBehaviour
 	/// </summary>
 	public void Playersound(int Number)
 	{
-		if ((bool)_thissource[5])
+		if (_thissource[5])
 		{
 			_Prevsoundindex = Number;
 			if (_Playersoundindex != _Prevsoundindex)
@@ -136,7 +136,7 @@ public class Ingamesoundmanger : MonoBehaviour
 
 	public void Completesound()
 	{
-		if ((bool)_thissource[6])
+		if (_thissource[6])
 		{
 			_thissource[6].clip = _clips[11];
 			_thissource[6].loop = false;
@@ -146,7 +146,7 @@ public class Ingamesoundmanger : MonoBehaviour
 
 	public void Failsound()
 	{
-		if ((bool)_thissource[7])
+		if (_thissource[7])
 		{
 			_thissource[7].clip = _clips[12];
 			_thissource[7].loop = false;
@@ -156,7 +156,7 @@ public class Ingamesoundmanger : MonoBehaviour
 
 	public void Playerhitsound()
 	{
-		if ((bool)_thissource[8])
+		if (_thissource[8])
 		{
 			_thissource[8].clip = _clips[13];
 			_thissource[8].loop = false;
@@ -172,7 +172,7 @@ public class Ingamesoundmanger : MonoBehaviour
 	/// </summary>
 	public void Stopplayersound()
 	{
-		if ((bool)_thissource[5])
+		if (_thissource[5])
 		{
 			_thissource[5].volume = 0f;
 		}
@@ -180,11 +180,11 @@ public class Ingamesoundmanger : MonoBehaviour
 
 	public void Stopbgsound()
 	{
-		if ((bool)_thissource[1])
+		if (_thissource[1])
 		{
 			_thissource[1].volume = 0f;
 		}
-		if ((bool)_thissource[2])
+		if (_thissource[2])
 		{
 			_thissource[2].volume = 0f;
 		}
@@ -192,7 +192,7 @@ public class Ingamesoundmanger : MonoBehaviour
 
 	public void Playerstuntsound()
 	{
-		if ((bool)_thissource[9])
+		if (_thissource[9])
 		{
 			_thissource[9].clip = _clips[14];
 			_thissource[9].loop = false;

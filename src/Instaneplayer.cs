@@ -13,7 +13,7 @@ public class Instaneplayer : MonoBehaviour
 	{
 		_Playerpos = base.transform.position;
 		GameObject gameObject = Object.Instantiate(Playerprefab, base.transform.position, base.transform.rotation);
-		if ((bool)GetComponent<Renderer>())
+		if (GetComponent<Renderer>())
 		{
 			GetComponent<Renderer>().enabled = false;
 		}

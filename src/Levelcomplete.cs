@@ -97,7 +97,7 @@ public class Levelcomplete : MonoBehaviour
 		// Adds coins to the saved total. The skip, the failed video and the finished double
 		// animation each call this once.
 		PlayerPrefs.SetInt(Menupage.Totalcashavailable, PlayerPrefs.GetInt(Menupage.Totalcashavailable) + UIcontrol._Scoretoassign);
-		if ((bool)GameConfigs2018.mee)
+		if (GameConfigs2018.mee)
 		{
 			Zenritro_GPGManager.submitScoreToLeaderBoard(PlayerPrefs.GetInt(Menupage.Totalcashavailable));
 			Zenritro_GPGManager.checkAchievementUnlock(Menupage.Levelselected);
@@ -193,7 +193,7 @@ public class Levelcomplete : MonoBehaviour
 			Debug.Log("zenritro ads Video skipped..!");
 			if (PlayerPrefs.GetString(GameConfigs2018.NoAdsDone) == "true" || !Zenritro_UnityAdsManager.ShowUnityRewardedAd("video"))
 			{
-				if ((bool)GameConfigs2018.mee)
+				if (GameConfigs2018.mee)
 				{
 					GameConfigs2018.mee.showRotationAds(Menupage.Levelselected, AdsPageType.lc, false);
 				}
@@ -207,7 +207,7 @@ public class Levelcomplete : MonoBehaviour
 		else
 		{
 			Debug.Log("zenritro ads Video not skipped..!");
-			if ((bool)GameConfigs2018.mee)
+			if (GameConfigs2018.mee)
 			{
 				GameConfigs2018.mee.showRotationAds(Menupage.Levelselected, AdsPageType.lc, false);
 			}

@@ -13,14 +13,14 @@ public class Levelfail : MonoBehaviour
 	/// </summary>
 	private void Levelfailup()
 	{
-		if ((bool)GameConfigs2018.mee)
+		if (GameConfigs2018.mee)
 		{
-			if ((bool)wing.obj)
+			if (wing.obj)
 			{
 				wing.obj._Ingamsoundmanger.Stopbgsound();
 				wing.obj._Ingamsoundmanger.Stopplayersound();
 				wing.obj._Ingamsoundmanger.Failsound();
-				if ((bool)UIcontrol.obj)
+				if (UIcontrol.obj)
 				{
 					UIcontrol.obj.Stoptimer = true;
 				}

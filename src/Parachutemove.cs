@@ -18,7 +18,7 @@ public class Parachutemove : MonoBehaviour
 		{
 			Path[num] = item.transform.position;
 			num++;
-			if ((bool)item.GetComponent<Renderer>())
+			if (item.GetComponent<Renderer>())
 			{
 				item.GetComponent<Renderer>().enabled = false;
 			}

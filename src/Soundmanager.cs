@@ -44,7 +44,7 @@ public class Soundmanager : MonoBehaviour
 
 	public void Playbg()
 	{
-		if ((bool)Clips[0])
+		if (Clips[0])
 		{
 			_thissource[0].clip = Clips[0];
 			_thissource[0].loop = true;
@@ -54,7 +54,7 @@ public class Soundmanager : MonoBehaviour
 
 	public void Clicksound()
 	{
-		if ((bool)Clips[1])
+		if (Clips[1])
 		{
 			_thissource[1].clip = Clips[1];
 			_thissource[1].loop = false;
@@ -64,7 +64,7 @@ public class Soundmanager : MonoBehaviour
 
 	public void LevelClicksound()
 	{
-		if ((bool)Clips[2])
+		if (Clips[2])
 		{
 			_thissource[1].clip = Clips[2];
 			_thissource[1].loop = false;
@@ -89,7 +89,7 @@ public class Soundmanager : MonoBehaviour
 
 	public void Playersounds()
 	{
-		if ((bool)_thissource[2])
+		if (_thissource[2])
 		{
 			_thissource[2].clip = Clips[3];
 			_thissource[2].loop = true;

@@ -83,7 +83,7 @@ public class UIcontrol : MonoBehaviour {
 		_Timervalue = _Finishedtime = 0;
 		Timeseconds = Assigntimervalues[(Levelnumber-1)];
 		
-		targetseconds = (float)Timeseconds;
+		targetseconds = Timeseconds;
 
 		Levelcompleteset.SetActive(false);
 		Levelfailset.SetActive(false);
@@ -91,7 +91,7 @@ public class UIcontrol : MonoBehaviour {
 		_Targetboard.SetActive(false);
 		_Savepointreachedboard.SetActive(false);
 		
-		_Timervalue = (float)Timeseconds;
+		_Timervalue = Timeseconds;
 	
 		Assigntargetcheckpoints.text = "CHECKPOINTS : "+Targetcirclecount;
 		Assigntargetstuts.text = "STUNTS : "+Targetstutncount; 
