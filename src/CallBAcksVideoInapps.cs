@@ -5,10 +5,6 @@ using Prime31;
 public class CallBAcksVideoInapps : MonoBehaviour
 {
 
-public CallBAcksVideoInapps()
-	{
-	}
-
 
 	public void VideoWatchedCallBacks(bool watchedFully=true)
 		{

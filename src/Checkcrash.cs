@@ -114,7 +114,7 @@ public class Checkcrash : MonoBehaviour
 	public void Showlevelcomplete()
 	{
 		UIcontrol.Islevelcomplete = true;
-		_wingref._UIcontrolobj.Levelcompleteset.SetActive(value: true);
+		_wingref._UIcontrolobj.Levelcompleteset.SetActive(true);
 		_wingref.thisobj.isKinematic = true;
 	}
 
@@ -125,11 +125,11 @@ public class Checkcrash : MonoBehaviour
 		// Those two cases get the watch-video panel.
 		if (!_wingref.Iscrashed && !_UIcontrolref.isTimerFinished)
 		{
-			_wingref._UIcontrolobj.Levelfailset.SetActive(value: true);
+			_wingref._UIcontrolobj.Levelfailset.SetActive(true);
 		}
 		else
 		{
-			_wingref._UIcontrolobj._watchvideoset.SetActive(value: true);
+			_wingref._UIcontrolobj._watchvideoset.SetActive(true);
 		}
 		_wingref.thisobj.isKinematic = true;
 		for (int i = 0; i < _wingref.Ragdolls.Length; i++)

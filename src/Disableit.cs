@@ -16,6 +16,6 @@ public class Disableit : MonoBehaviour
 
 	private void DisableitNow()
 	{
-		base.gameObject.SetActive(value: false);
+		gameObject.SetActive(false);
 	}
 }

@@ -38,7 +38,7 @@ public class Helpscript : MonoBehaviour
 	{
 		if (Levelnumber == 1)
 		{
-			Level1set.SetActive(value: true);
+			Level1set.SetActive(true);
 			Hideall();
 			Showlevel1help(0);
 			Invoke("Enablejoystick", 8f);
@@ -46,7 +46,7 @@ public class Helpscript : MonoBehaviour
 		else
 		{
 			Debug.Log("Exists... 222");
-			Level2set.SetActive(value: true);
+			Level2set.SetActive(true);
 			Hideall();
 			Showlevel2help(0);
 		}
@@ -159,10 +159,10 @@ public class Helpscript : MonoBehaviour
 		{
 			for (int i = 0; i < Level1popups.Length; i++)
 			{
-				Level1popups[i].SetActive(value: false);
+				Level1popups[i].SetActive(false);
 				if (i == index)
 				{
-					Level1popups[i].SetActive(value: true);
+					Level1popups[i].SetActive(true);
 				}
 			}
 		}
@@ -172,10 +172,10 @@ public class Helpscript : MonoBehaviour
 		}
 		for (int j = 0; j < Level2popups.Length; j++)
 		{
-			Level2popups[j].SetActive(value: false);
+			Level2popups[j].SetActive(false);
 			if (j == index)
 			{
-				Level2popups[j].SetActive(value: true);
+				Level2popups[j].SetActive(true);
 			}
 		}
 	}
@@ -186,7 +186,7 @@ public class Helpscript : MonoBehaviour
 		{
 			for (int i = 0; i < Level1popups.Length; i++)
 			{
-				Level1popups[i].SetActive(value: false);
+				Level1popups[i].SetActive(false);
 			}
 		}
 		if (Levelnumber != 2)
@@ -195,7 +195,7 @@ public class Helpscript : MonoBehaviour
 		}
 		for (int j = 0; j < Level2popups.Length; j++)
 		{
-			Level2popups[j].SetActive(value: false);
+			Level2popups[j].SetActive(false);
 		}
 	}
 }

@@ -23,7 +23,7 @@ public class Ingamesoundmanger : MonoBehaviour
 	{
 		obj = this;
 		// Detached to the scene root so it no longer follows its former parent.
-		base.transform.parent = null;
+		transform.parent = null;
 	}
 
 	private void Start()

@@ -11,8 +11,8 @@ public class Instaneplayer : MonoBehaviour
 	/// </summary>
 	private void Awake()
 	{
-		_Playerpos = base.transform.position;
-		GameObject gameObject = Object.Instantiate(Playerprefab, base.transform.position, base.transform.rotation);
+		_Playerpos = transform.position;
+		Object.Instantiate(Playerprefab, transform.position, transform.rotation);
 		if (GetComponent<Renderer>())
 		{
 			GetComponent<Renderer>().enabled = false;

@@ -65,15 +65,15 @@ public class Levelcomplete : MonoBehaviour
 		// The double-coins offer comes first. Coins, unlocks and stars are applied only in
 		// Levelcompleteup.
 		showPreLCScoreDouble();
-		_Rateset.SetActive(value: false);
-		_Shareset.SetActive(value: false);
+		_Rateset.SetActive(false);
+		_Shareset.SetActive(false);
 		Showratenow = false;
 		Showsharenow = false;
 	}
 
 	private void Levelcompleteup()
 	{
-		preLCScoreDoublePopup.SetActive(value: false);
+		preLCScoreDoublePopup.SetActive(false);
 		Menupage.Islevelcomplete = true;
 		// Unlocks another level only when the highest unlocked level was played, so replays unlock
 		// nothing more.
@@ -86,11 +86,11 @@ public class Levelcomplete : MonoBehaviour
 		_Assingscore.text = string.Empty + UIcontrol._Scoretoassign;
 		for (int i = 0; i < _TotalStars.Length; i++)
 		{
-			_TotalStars[i].SetActive(value: false);
+			_TotalStars[i].SetActive(false);
 			// The first starcount stars are shown, and every star spins.
 			if (i <= starcount - 1)
 			{
-				_TotalStars[i].SetActive(value: true);
+				_TotalStars[i].SetActive(true);
 			}
 			iTween.RotateAdd(_TotalStars[i], iTween.Hash("z", -360, "time", 0.25, "delay", 0.15, "easetype", "Linear"));
 		}
@@ -110,14 +110,14 @@ public class Levelcomplete : MonoBehaviour
 
 	private void Showratepopup()
 	{
-		_Rateset.SetActive(value: true);
+		_Rateset.SetActive(true);
 	}
 
 	private void showPreLCScoreDouble()
 	{
 		timee.text = $"{Mathf.FloorToInt(UIcontrol._Finishedtime / 60f):00}:{Mathf.FloorToInt(Mathf.Abs(UIcontrol._Finishedtime % 60f)):00}";
 		doubleCoinsTxt.text = " " + UIcontrol._Scoretoassign.ToString();
-		preLCScoreDoublePopup.SetActive(value: true);
+		preLCScoreDoublePopup.SetActive(true);
 	}
 
 	/// <summary>
@@ -171,12 +171,12 @@ public class Levelcomplete : MonoBehaviour
 
 	private void delayHide()
 	{
-		preLCScoreDoublePopup.SetActive(value: false);
+		preLCScoreDoublePopup.SetActive(false);
 	}
 
 	public void doubleMyScore_Skip()
 	{
-		preLCScoreDoublePopup.SetActive(value: false);
+		preLCScoreDoublePopup.SetActive(false);
 		Levelcompleteup();
 		isSkippedDouble = true;
 		Invoke("ShowUR_Admob", 0.5f);

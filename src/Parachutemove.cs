@@ -23,7 +23,7 @@ public class Parachutemove : MonoBehaviour
 				item.GetComponent<Renderer>().enabled = false;
 			}
 		}
-		base.transform.position = Path[0];
-		iTween.MoveTo(base.gameObject, iTween.Hash("path", Path, "time", Speed, "easetype", "Linear", "Looptype", iTween.LoopType.pingPong, "islocal", false));
+		transform.position = Path[0];
+		iTween.MoveTo(gameObject, iTween.Hash("path", Path, "time", Speed, "easetype", "Linear", "Looptype", iTween.LoopType.pingPong, "islocal", false));
 	}
 }

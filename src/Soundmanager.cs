@@ -26,7 +26,7 @@ public class Soundmanager : MonoBehaviour
 	{
 		if (Ismute)
 		{
-			Mutesounds(Mutenow: true);
+			Mutesounds(true);
 		}
 		Playbg();
 		Playersounds();
