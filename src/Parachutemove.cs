@@ -13,11 +13,11 @@ public class Parachutemove : MonoBehaviour
 		// Points follow child order. The object snaps to the first point and ping-pongs along the
 		// path. Speed is seconds per pass, so a larger value is slower.
 		Path = new Vector3[Pointscontainer.transform.childCount];
-		int num = 0;
+		int index = 0;
 		foreach (Transform item in Pointscontainer.transform)
 		{
-			Path[num] = item.transform.position;
-			num++;
+			Path[index] = item.transform.position;
+			index++;
 			if (item.GetComponent<Renderer>())
 			{
 				item.GetComponent<Renderer>().enabled = false;

@@ -140,14 +140,14 @@ public class Zenritro_GPGManager : MonoBehaviour
 		}
 
 		try {
-			int tempvalue = Array.IndexOf (mee.unlockAchievementsInThisLevel, currentLevel);
-			if (tempvalue != -1) {
+			int achievementIndex = Array.IndexOf (mee.unlockAchievementsInThisLevel, currentLevel);
+			if (achievementIndex != -1) {
 				if (Social.localUser.authenticated) {
-					Social.ReportProgress (allAchievements [tempvalue], 100.0f, (bool success) => {
-						Zenritro_Utils2018.jarToast ("Acheivement Unlocked=" + success + " id=" + allAchievements [tempvalue], true);
+					Social.ReportProgress (allAchievements [achievementIndex], 100.0f, (bool success) => {
+						Zenritro_Utils2018.jarToast ("Acheivement Unlocked=" + success + " id=" + allAchievements [achievementIndex], true);
 					});
 				} else {
-					Zenritro_Utils2018.jarToast ("Google Play Not signed in Ach=" + tempvalue, true);
+					Zenritro_Utils2018.jarToast ("Google Play Not signed in Ach=" + achievementIndex, true);
 				}
 			}
 		} catch (Exception ex) {

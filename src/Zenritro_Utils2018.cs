@@ -110,8 +110,8 @@ public class Zenritro_Utils2018 : MonoBehaviour
     public static void ListenThread()
     {
         AndroidJNI.AttachCurrentThread();
-        AndroidJavaObject help = new AndroidJavaObject("java.lang.String", "some_string");
-        int hash_code = help.Call<int>("hashCode");
+        AndroidJavaObject javaString = new AndroidJavaObject("java.lang.String", "some_string");
+        int hash_code = javaString.Call<int>("hashCode");
         Debug.Log(hash_code);
         AndroidJNI.DetachCurrentThread();
     }
