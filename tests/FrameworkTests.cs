@@ -64,7 +64,7 @@ public class FrameworkTests
 	static GameObject Part(ExitNewUI exit, string name) => exit.transform.Find(name).gameObject;
 
 	[Fact]
-	public void Job28_QuickToolsMenuPageShowsAdmobInterstitial_LevelCompleteFallsBackToUnityVideo()
+	public void QuickToolsMenuPageShowsAdmobInterstitial_LevelCompleteFallsBackToUnityVideo()
 	{
 		Boot();
 		var menu = Scene.Root("Menu").AddComponent<Zenritro_QuickTools>();
@@ -83,7 +83,7 @@ public class FrameworkTests
 	}
 
 	[Fact]
-	public void Job29_VideoButton_UnityVideoWatched_AddsCoinsAndShowsPopup()
+	public void VideoButton_UnityVideoWatched_AddsCoinsAndShowsPopup()
 	{
 		Boot();
 		var pop = new GameObject("WatchVideoPop").AddComponent<WatchVideoPop>();
@@ -96,7 +96,7 @@ public class FrameworkTests
 	}
 
 	[Fact]
-	public void Job30_CoinPackPaid_CoinsAddedPackConsumedAdsRemoved()
+	public void CoinPackPaid_CoinsAddedPackConsumedAdsRemoved()
 	{
 		Boot();
 		Buy(0);
@@ -107,7 +107,7 @@ public class FrameworkTests
 	}
 
 	[Fact]
-	public void Job31_SignedInAtStart_LevelAchievement_Score_Leaderboard()
+	public void SignedInAtStart_LevelAchievement_Score_Leaderboard()
 	{
 		GameObject m = Boot();
 		Assert.True(Social.localUser.authenticated);
@@ -123,7 +123,7 @@ public class FrameworkTests
 	}
 
 	[Fact]
-	public void Job32_AppActivated_LevelStartEndAndAdImpressionEvents()
+	public void AppActivated_LevelStartEndAndAdImpressionEvents()
 	{
 		Boot();
 		Config.showRotationAds(3, AdsPageType.ingame);
@@ -138,7 +138,7 @@ public class FrameworkTests
 	}
 
 	[Fact]
-	public void Job33_PendingNotificationCoinsAdded_ThreeNotificationsScheduled()
+	public void PendingNotificationCoinsAdded_ThreeNotificationsScheduled()
 	{
 		AndroidDevice.PendingNotification = "Your 250 free coins are waiting";
 		AndroidDevice.Scheduled.Add(("old", "old", 5));
@@ -151,7 +151,7 @@ public class FrameworkTests
 	}
 
 	[Fact]
-	public void Job34_BackKeyOpensQuitDialogWithConfigImages_ImageOpensLink_YesQuits()
+	public void BackKeyOpensQuitDialogWithConfigImages_ImageOpensLink_YesQuits()
 	{
 		ExitNewUI exit = BootExit("a," + Png(3, 2) + ",http://a.test;b," + Png(5, 4) + ",http://b.test");
 		Assert.False(Part(exit, "portrateImg").activeSelf);

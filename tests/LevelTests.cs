@@ -121,7 +121,7 @@ public class LevelTests
 	static void Near(Vector3 a, Vector3 b, float d = 0.2f) => Assert.True(Vector3.Distance(a, b) < d, a + " != " + b);
 
 	[Fact]
-	public void Job10_Spawn_PlayerAtMarker_SoundsStart_PlayerLoopAfterFiveSeconds()
+	public void Spawn_PlayerAtMarker_SoundsStart_PlayerLoopAfterFiveSeconds()
 	{
 		Build();
 		Near(Spawn, w.transform.position);
@@ -140,7 +140,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job11_Cameras_IntroPath_ThenFollows_FirstPersonToggle_FinishView()
+	public void Cameras_IntroPath_ThenFollows_FirstPersonToggle_FinishView()
 	{
 		Build();
 		Host.Run(1.98f);
@@ -171,7 +171,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job12_Flight_LeavesAfterIntro_Lands_JumpsOffRamp_Steers_WearsSuit()
+	public void Flight_LeavesAfterIntro_Lands_JumpsOffRamp_Steers_WearsSuit()
 	{
 		UIcontrol.Playernumber = 2;
 		Build();
@@ -206,7 +206,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job13_Boost_DoubleSpeedWhileFuelLasts()
+	public void Boost_DoubleSpeedWhileFuelLasts()
 	{
 		Build();
 		Host.Run(4.1f);
@@ -228,7 +228,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job14_Parachute_OpensThenClosesOnNextPress()
+	public void Parachute_OpensThenClosesOnNextPress()
 	{
 		Build();
 		Host.Run(4.1f);
@@ -246,7 +246,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job15_Stunts_ZoneOffersStunt_PerformCountsAndPlays_OfferRunsOut()
+	public void Stunts_ZoneOffersStunt_PerformCountsAndPlays_OfferRunsOut()
 	{
 		Build();
 		Host.Run(4.1f);
@@ -272,7 +272,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job16_RingCountedOnce_SavePointStoresRespawnPoseAndShowsBoard()
+	public void RingCountedOnce_SavePointStoresRespawnPoseAndShowsBoard()
 	{
 		Build();
 		Host.Run(4.1f);
@@ -295,7 +295,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job17_Finish_TargetsMet_ParachuteThenLevelCompleteAfterTwoSeconds()
+	public void Finish_TargetsMet_ParachuteThenLevelCompleteAfterTwoSeconds()
 	{
 		Build();
 		Host.Run(4.1f);
@@ -317,7 +317,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job18_Crash_RagdollAndHitSound_WatchVideoPanelAfterTwoSeconds()
+	public void Crash_RagdollAndHitSound_WatchVideoPanelAfterTwoSeconds()
 	{
 		Build();
 		Host.Run(4.1f);
@@ -337,7 +337,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job19_Timer_CountsDownMinutesSeconds_AtZeroFinishAndWatchVideo()
+	public void Timer_CountsDownMinutesSeconds_AtZeroFinishAndWatchVideo()
 	{
 		Build();
 		Assert.Equal("02:00", ui._Timertext.text);
@@ -355,7 +355,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job20_PauseResumeExitRestart()
+	public void PauseResumeExitRestart()
 	{
 		Build();
 		Host.Run(4.1f);
@@ -398,7 +398,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job21_LevelComplete_DoubledByVideo_UnlocksNext_Leaderboard_NextGoesHome()
+	public void LevelComplete_DoubledByVideo_UnlocksNext_Leaderboard_NextGoesHome()
 	{
 		PlayerPrefs.SetInt(Menupage.Totallevelsunlocked, 1);
 		PlayerPrefs.SetInt(Menupage.Totalcashavailable, 1000);
@@ -426,7 +426,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job22_LevelFail_GivingUpStopsSoundsAndTimer_FailPageAds()
+	public void LevelFail_GivingUpStopsSoundsAndTimer_FailPageAds()
 	{
 		Build();
 		Host.Run(4.1f);
@@ -446,7 +446,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job23_WatchVideoToResume_AtSavePoint_SkippedStays_UnlimitedLives()
+	public void WatchVideoToResume_AtSavePoint_SkippedStays_UnlimitedLives()
 	{
 		Build();
 		Host.Run(4.1f);
@@ -482,7 +482,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job24_Tutorial_Level2_StuntTip_StuntZoneStopsTime_StuntButtonResumes()
+	public void Tutorial_Level2_StuntTip_StuntZoneStopsTime_StuntButtonResumes()
 	{
 		Build(2, 2);
 		var h = Helpscript.obj;
@@ -510,7 +510,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job25_InGameStore_OpensCloses_PurchasesHideOwnedButtons()
+	public void InGameStore_OpensCloses_PurchasesHideOwnedButtons()
 	{
 		Build();
 		ui.ShowStorepage();
@@ -533,7 +533,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job26_MovingScenery_PathsAndScrollingTextures()
+	public void MovingScenery_PathsAndScrollingTextures()
 	{
 		GameObject s = Scene.Root("Scenery");
 		var rope = Scene.Add<Ropemove>(s, "Rope");
@@ -575,7 +575,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job27_SmallHelpers_KeptOnLoad_DisablesItself_CloseAfterThreeSeconds()
+	public void SmallHelpers_KeptOnLoad_DisablesItself_CloseAfterThreeSeconds()
 	{
 		GameObject kept = Scene.Root("Kept"), gone = Scene.Root("Gone");
 		kept.AddComponent<DontDestroyOnLoad>();
@@ -722,7 +722,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job24_Tutorial_Level1_JoystickBoostCheckpointRoute_WaitingWhileTimeIsStopped()
+	public void Tutorial_Level1_JoystickBoostCheckpointRoute_WaitingWhileTimeIsStopped()
 	{
 		Build(1, 1);
 		var h = Helpscript.obj;

@@ -77,7 +77,7 @@ public class MenuTests
 	static void Near(Vector3 a, Vector3 b) => Assert.True(Vector3.Distance(a, b) < 0.01f, a + " != " + b);
 
 	[Fact]
-	public void Job02_MainMenu_SlidesIn_FramesArrive_OpensLevelsSettingsAndSuits()
+	public void MainMenu_SlidesIn_FramesArrive_OpensLevelsSettingsAndSuits()
 	{
 		Build();
 		Assert.Equal(-1000, menu._set1.transform.localPosition.y);
@@ -107,7 +107,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job03_Settings_OpensMutesEverySourceAndGoesBack()
+	public void Settings_OpensMutesEverySourceAndGoesBack()
 	{
 		Build();
 		Host.Run(2.5f);
@@ -129,7 +129,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job04_LevelSelection_LabelsLocksAndOpensTheSuitPage()
+	public void LevelSelection_LabelsLocksAndOpensTheSuitPage()
 	{
 		Build();
 		PlayerPrefs.SetInt(Menupage.Totallevelsunlocked, 3);
@@ -148,7 +148,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job05_SuitPage_BrowsesBuysWithCoinsAndPlays()
+	public void SuitPage_BrowsesBuysWithCoinsAndPlays()
 	{
 		Build();
 		OpenSuits(2);
@@ -170,7 +170,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job06_Store_ShowsCachedPrices_BuysItemsAndTheBundle()
+	public void Store_ShowsCachedPrices_BuysItemsAndTheBundle()
 	{
 		GoogleIAB.SetPrice(ids[0], "$0.99", "USD", 990000);
 		Build();
@@ -199,7 +199,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job07_CoinsShown_OnEnable_AfterACoinVideo_AndInTheStore()
+	public void CoinsShown_OnEnable_AfterACoinVideo_AndInTheStore()
 	{
 		Build();
 		OpenSuits();
@@ -216,7 +216,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job08_MenuCamera_FliesWaypoints_MovesCharacter_TurnsSkybox()
+	public void MenuCamera_FliesWaypoints_MovesCharacter_TurnsSkybox()
 	{
 		GameObject rig = Scene.Root("Campath"), world = Scene.Root("World");
 		Vector3[] points = { new Vector3(0, 10, -20), new Vector3(5, 5, -10), new Vector3(0, 2, -5) };
@@ -248,7 +248,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job09_LevelPicker_ShowsLoadingAndLoadsTheLevel()
+	public void LevelPicker_ShowsLoadingAndLoadsTheLevel()
 	{
 		GameObject g = Scene.Root("Dummy");
 		Dummymenu d = Scene.Fill(g.AddComponent<Dummymenu>());

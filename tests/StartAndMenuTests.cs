@@ -8,7 +8,7 @@ public class StartAndMenuTests
 	public StartAndMenuTests() => Scene.Fresh("start");
 
 	[Fact]
-	public void Job01_StartScene_SeedsDefaults_KeepsScreenAwake_LoadsMenuAfterOneAndAHalfSeconds()
+	public void StartScene_SeedsDefaults_KeepsScreenAwake_LoadsMenuAfterOneAndAHalfSeconds()
 	{
 		GameObject manager = Scene.Manager(), start = StartScene.Premenu();
 		start.SetActive(true);
